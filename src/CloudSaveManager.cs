@@ -178,6 +178,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 	// Debug method.
 	public static void LogCloudString(string tag)
 	{
+		Debug.Log(tag + ": " + Instance.Profile);
 	}
 	#endregion
 
