@@ -96,9 +96,9 @@ public class CloudConflictResolutionPopup : SingletonInstance<CloudConflictResol
 
 				// Test for all required values.
 				int testedKeys = 0;
-				// Expects a JSON object at the top level; other JSON shapes give a null dictionary
-				// here.
-				var jsonVars = MiniJsonEL.Json.Deserialize(json) as Dictionary<string, object>;
+				// Other JSON shapes, or text that is not JSON, give an empty dictionary here, so the
+				// profile stays invalid.
+				var jsonVars = MiniJsonEL.Json.Deserialize(json) as Dictionary<string, object> ?? new Dictionary<string, object>();
 
 				object jsonObj;
 				if (jsonVars.TryGetValue("LifeTimeEarnings", out jsonObj))
@@ -117,9 +117,9 @@ public class CloudConflictResolutionPopup : SingletonInstance<CloudConflictResol
 				{
 					// Get investor data sub dictionary.
 					var investorData = jsonObj as Dictionary<string, object>;
-					// Assumes InvestorData holds an object; the nested key is counted as one of
-					// the four required values.
-					if (investorData.TryGetValue("LifeTimeInvestorsEarned", out jsonObj))
+					// InvestorData that is not an object counts as missing; the nested key is counted
+					// as one of the four required values.
+					if (investorData != null && investorData.TryGetValue("LifeTimeInvestorsEarned", out jsonObj))
 					{
 						// Read the double.
 						lifetimeInvestors = JSONTools.ReadDouble(jsonObj);

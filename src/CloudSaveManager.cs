@@ -38,8 +38,8 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 		}
 
 		/// <summary>
-		/// Value equality goes through the == operator; GetHashCode stays reference-based, so equal
-		/// stats may hash differently.
+		/// Value equality goes through the == operator; GetHashCode uses the same six values, so equal
+		/// stats hash equal.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -52,7 +52,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return HashCode.Combine(LifetimeEarnings, LifetimeMutants, CurrentHumans, LifetimeResets, CurrentSessionCash, SaveableActions);
 		}
 
 		public static bool operator ==(CloudSaveManager.Stats a, CloudSaveManager.Stats b)

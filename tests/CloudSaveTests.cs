@@ -36,6 +36,7 @@ public class CloudSaveTests
 		var stats = new CloudSaveManager.Stats(2, 1, 1, 1, 1, 1);
 		Assert.False(stats > ascending[6] || stats < ascending[6]);
 		Assert.True(stats == ascending[6] && stats.Equals(ascending[6]));
+		Assert.Contains(stats, new System.Collections.Generic.HashSet<CloudSaveManager.Stats> { ascending[6] });
 		Assert.Equal("Earnings 2|Mutants 1|Humans 1|Resets 1|Cash 1|Actions 1", stats.ToString());
 	}
 
@@ -54,6 +55,8 @@ public class CloudSaveTests
 
 	[Theory]
 	[InlineData("")]
+	[InlineData("{\"LifeTimeEarnings\": 1, \"CurrentGoldTotal\": 1, \"InvestorData\": {\"LifeTimeInvestorsEarn")]
+	[InlineData("{\"LifeTimeEarnings\": 1, \"CurrentGoldTotal\": 1, \"InvestorData\": 1, \"TimeStamp\": \"2021-03-03\"}")]
 	[InlineData("{\"CurrentGoldTotal\": 1, \"InvestorData\": {\"LifeTimeInvestorsEarned\": 1}, \"TimeStamp\": \"2021-03-03\"}")]
 	[InlineData("{\"LifeTimeEarnings\": 1, \"InvestorData\": {\"LifeTimeInvestorsEarned\": 1}, \"TimeStamp\": \"2021-03-03\"}")]
 	[InlineData("{\"LifeTimeEarnings\": 1, \"CurrentGoldTotal\": 1, \"InvestorData\": {}, \"TimeStamp\": \"2021-03-03\"}")]
