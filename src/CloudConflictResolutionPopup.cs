@@ -47,14 +47,14 @@ public class CloudConflictResolutionPopup : SingletonInstance<CloudConflictResol
 
 				// Builds a localization key from the month number, falling back to the plain
 				// number if no text is found.
-				string monthString = string.Format("Month{0}_Short", profile.LastSavedAt.Month);
-				string localizedMonth = LocalizationManager.Instance.GetLocalizedText(monthString, profile.LastSavedAt.Month.ToString());
+				string monthKey = string.Format("Month{0}_Short", profile.LastSavedAt.Month);
+				string localizedMonth = LocalizationManager.Instance.GetLocalizedText(monthKey, profile.LastSavedAt.Month.ToString());
 				// Shows time first, then day, month and year, such as "14:05:09 3 Mar 2021" for an
 				// English month key.
-				string hoursMinutes = profile.LastSavedAt.ToString("HH:mm:ss");
-				string monthDaySeparator = string.Format("{0} {1} {2}", profile.LastSavedAt.Day,
+				string time = profile.LastSavedAt.ToString("HH:mm:ss");
+				string date = string.Format("{0} {1} {2}", profile.LastSavedAt.Day,
 					localizedMonth, profile.LastSavedAt.Year);
-				LastSavedAtText.text = hoursMinutes + " " + monthDaySeparator;
+				LastSavedAtText.text = time + " " + date;
 			}
 
 			// Set the profile.
