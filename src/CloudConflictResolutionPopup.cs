@@ -148,7 +148,7 @@ public class CloudConflictResolutionPopup : SingletonInstance<CloudConflictResol
 		}
 	}
 
-	public CloudConflictResolutionPopup.Profile ChosenProfile { get; private set; }
+	public Profile ChosenProfile { get; private set; }
 	private bool Closed { get; set; }
 
 	public Popup Popup;
@@ -168,7 +168,7 @@ public class CloudConflictResolutionPopup : SingletonInstance<CloudConflictResol
 	/// Shows the modal popup.
 	/// </summary>
 	/// <returns>The modal popup.</returns>
-	public IEnumerator ShowModalPopup(CloudConflictResolutionPopup.Profile local, CloudConflictResolutionPopup.Profile server)
+	public IEnumerator ShowModalPopup(Profile local, Profile server)
 	{
 		// Reset closed.
 		Closed = false;

@@ -44,8 +44,8 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 		public override bool Equals(object obj)
 		{
 			// Overriding due to inheriting from object
-			if (obj is CloudSaveManager.Stats)
-				return (obj as CloudSaveManager.Stats) == this;
+			if (obj is Stats)
+				return (obj as Stats) == this;
 			else
 				return base.Equals(obj);
 		}
@@ -55,7 +55,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 			return HashCode.Combine(LifetimeEarnings, LifetimeMutants, CurrentHumans, LifetimeResets, CurrentSessionCash, SaveableActions);
 		}
 
-		public static bool operator ==(CloudSaveManager.Stats a, CloudSaveManager.Stats b)
+		public static bool operator ==(Stats a, Stats b)
 		{
 			// If both are null, or both are same instance, return true.
 			object aObj = a;
@@ -78,7 +78,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 				a.SaveableActions == b.SaveableActions;
 		}
 
-		public static bool operator !=(CloudSaveManager.Stats a, CloudSaveManager.Stats b)
+		public static bool operator !=(Stats a, Stats b)
 		{
 			return !(a == b);
 		}
@@ -87,7 +87,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 		/// Compares in order: total mutants, earnings, resets, humans, session cash, actions; a
 		/// later key only decides when all earlier ones tie.
 		/// </summary>
-		public static bool operator >(CloudSaveManager.Stats a, CloudSaveManager.Stats b)
+		public static bool operator >(Stats a, Stats b)
 		{
 			// If a has more mutants, it's definitely bigger
 			if (a.TotalMutants > b.TotalMutants)
@@ -131,7 +131,7 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 		/// Mirror of &gt; using the same key order, so for non-equal stats exactly one of the two
 		/// holds.
 		/// </summary>
-		public static bool operator <(CloudSaveManager.Stats a, CloudSaveManager.Stats b)
+		public static bool operator <(Stats a, Stats b)
 		{
 			// If a has less mutants, it's definitely less
 			if (a.TotalMutants < b.TotalMutants)
