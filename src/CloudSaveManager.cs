@@ -58,15 +58,13 @@ public class CloudSaveManager : SingletonInstance<CloudSaveManager>
 		public static bool operator ==(Stats a, Stats b)
 		{
 			// If both are null, or both are same instance, return true.
-			object aObj = a;
 			// Cast to object so the null checks use reference comparison instead of calling this
 			// operator recursively.
-			object bObj = b;
-			if (aObj == null && bObj == null)
+			if ((object)a == null && (object)b == null)
 				return true;
 
 			// If one is null, but not both, return false.
-			if (aObj == null || bObj == null)
+			if ((object)a == null || (object)b == null)
 				return false;
 
 			// Return true if the values match:
